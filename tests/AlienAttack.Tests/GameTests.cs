@@ -1,6 +1,9 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Threading;
 using Xunit;
 
 namespace AlienAttack.Tests
@@ -21,6 +24,16 @@ namespace AlienAttack.Tests
             return (T)page.FindName(name);
         }
 
+        Image[] Ships()
+        {
+            return Enumerable.Range(1, 6).Select(i => Find<Image>("nave0" + i)).ToArray();
+        }
+
+        static void Pass(double milliseconds)
+        {
+            DispatcherTimer.Pass(TimeSpan.FromMilliseconds(milliseconds));
+        }
+
         [Fact]
         public void StartShowsThePageWithNoPointsAndAMinute()
         {
@@ -28,6 +41,59 @@ namespace AlienAttack.Tests
             Assert.Equal("0 Points", Find<TextBlock>("txtPoint").Text);
             Assert.Equal("60", Find<TextBlock>("txtTempo").Text);
             Assert.Equal(new Thickness(-190, 10, 190, -10), Find<Image>("nave01").Margin);
+        }
+
+        [Fact]
+        public void ShipsFly()
+        {
+            Thickness[] starts = Ships().Select(s => s.Margin).ToArray();
+            Pass(50);
+            Assert.Equal(starts.Select(s => new Thickness(s.Left + 10, s.Top + 10, s.Right - 10, s.Bottom - 10)), Ships().Select(s => s.Margin));
+        }
+
+        [Fact]
+        public void TapScoresAndSendsOnlyThatShipBack()
+        {
+            Pass(1000);
+            Thickness[] before = Ships().Select(s => s.Margin).ToArray();
+            Find<Image>("nave03").RaiseTap();
+            before[2] = new Thickness(-130, 90, 130, -90);
+            Assert.Equal("10 Points", Find<TextBlock>("txtPoint").Text);
+            Assert.Equal(before, Ships().Select(s => s.Margin));
+        }
+
+        [Fact]
+        public void AfterAMinuteTheScoreIsShownAndANewGameBegins()
+        {
+            Thickness[] starts = Ships().Select(s => s.Margin).ToArray();
+            Find<Image>("nave05").RaiseTap();
+            Pass(59000);
+            Assert.Equal("1", Find<TextBlock>("txtTempo").Text);
+            TextWriter console = Console.Out;
+            var shown = new StringWriter();
+            Console.SetOut(shown);
+            Pass(1000);
+            Console.SetOut(console);
+            Assert.Equal("Congratulation. \r\nYour score is: 10 Points" + Environment.NewLine, shown.ToString());
+            Assert.Equal("60", Find<TextBlock>("txtTempo").Text);
+            Assert.Equal("0 Points", Find<TextBlock>("txtPoint").Text);
+            Assert.Equal(starts, Ships().Select(s => s.Margin));
+        }
+
+        [Fact]
+        public void MoveTurnsAtEachEdgeAndNotShortOfIt()
+        {
+            var image = new Image { Width = 100, Height = 100, Margin = new Thickness(180, 690, -180, -690) };
+            var nave = new Nave { thisNave = image };
+            nave.Move();
+            Assert.Equal(new Thickness(190, 700, -190, -700), image.Margin);
+            nave.Move();
+            Assert.Equal(new Thickness(180, 690, -180, -690), image.Margin);
+            image.Margin = new Thickness(-180, 10, 180, -10);
+            nave.Move();
+            Assert.Equal(new Thickness(-190, 0, 190, 0), image.Margin);
+            nave.Move();
+            Assert.Equal(new Thickness(-180, 10, 180, -10), image.Margin);
         }
     }
 }
