@@ -24,9 +24,9 @@ namespace AlienAttack.Tests
             return (T)page.FindName(name);
         }
 
-        Image[] Ships()
+        Thickness[] Margins()
         {
-            return Enumerable.Range(1, 6).Select(i => Find<Image>("nave0" + i)).ToArray();
+            return Enumerable.Range(1, 6).Select(i => Find<Image>("nave0" + i).Margin).ToArray();
         }
 
         static void Pass(double milliseconds)
@@ -46,26 +46,26 @@ namespace AlienAttack.Tests
         [Fact]
         public void ShipsFly()
         {
-            Thickness[] starts = Ships().Select(s => s.Margin).ToArray();
+            Thickness[] starts = Margins();
             Pass(50);
-            Assert.Equal(starts.Select(s => new Thickness(s.Left + 10, s.Top + 10, s.Right - 10, s.Bottom - 10)), Ships().Select(s => s.Margin));
+            Assert.Equal(starts.Select(s => new Thickness(s.Left + 10, s.Top + 10, s.Right - 10, s.Bottom - 10)), Margins());
         }
 
         [Fact]
         public void TapScoresAndSendsOnlyThatShipBack()
         {
             Pass(1000);
-            Thickness[] before = Ships().Select(s => s.Margin).ToArray();
+            Thickness[] before = Margins();
             Find<Image>("nave03").RaiseTap();
             before[2] = new Thickness(-130, 90, 130, -90);
             Assert.Equal("10 Points", Find<TextBlock>("txtPoint").Text);
-            Assert.Equal(before, Ships().Select(s => s.Margin));
+            Assert.Equal(before, Margins());
         }
 
         [Fact]
         public void AfterAMinuteTheScoreIsShownAndANewGameBegins()
         {
-            Thickness[] starts = Ships().Select(s => s.Margin).ToArray();
+            Thickness[] starts = Margins();
             Find<Image>("nave05").RaiseTap();
             Pass(59000);
             Assert.Equal("1", Find<TextBlock>("txtTempo").Text);
@@ -77,7 +77,7 @@ namespace AlienAttack.Tests
             Assert.Equal("Congratulation. \r\nYour score is: 10 Points" + Environment.NewLine, shown.ToString());
             Assert.Equal("60", Find<TextBlock>("txtTempo").Text);
             Assert.Equal("0 Points", Find<TextBlock>("txtPoint").Text);
-            Assert.Equal(starts, Ships().Select(s => s.Margin));
+            Assert.Equal(starts, Margins());
         }
 
         [Fact]
