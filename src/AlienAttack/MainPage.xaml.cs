@@ -153,12 +153,12 @@ namespace AlienAttack
         double idT = 10;
         double idB = 10;
 
-        public void Initialize(double dV, double dH)
+        public void Initialize(double dH, double dV)
         {
-            idL = thisNave.Margin.Left + dV;
-            idR = thisNave.Margin.Right - dV;
-            idT = thisNave.Margin.Top + dH;
-            idB = thisNave.Margin.Bottom - dH;
+            idL = thisNave.Margin.Left + dH;
+            idR = thisNave.Margin.Right - dH;
+            idT = thisNave.Margin.Top + dV;
+            idB = thisNave.Margin.Bottom - dV;
             Reset();
         }
         
